@@ -121,7 +121,9 @@ namespace NativeScratchpadPlugin
 
         public void initializeSettings(string from, string subject, string smtp)
         {
-
+            fromAddress = from;
+            Subject = subject;
+            Smtp = smtp;
         }
 
         public void addUsers(string user)

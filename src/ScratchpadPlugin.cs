@@ -113,6 +113,16 @@ namespace NativeScratchpadPlugin
         }
 
 
+        private byte[] ResourceToBytes(Uri uri)
+        {
+            using (Stream stream = System.Windows.Application.GetResourceStream(uri).Stream)
+            using (MemoryStream ms = new MemoryStream())
+            {
+                stream.CopyTo(ms);
+                return ms.ToArray();
+            }
+        }
+
         public void my_call_to_close(object sender, EventArgs e)
         {
             // the minimize button on the scratchpad was pressed

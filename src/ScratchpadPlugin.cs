@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace NativeScratchpadPlugin
@@ -34,9 +35,11 @@ namespace NativeScratchpadPlugin
 		{
 			var xs = new XmlSerializer(typeof(MySettings));
 			using (var ms = new MemoryStream(data))
+			using (var reader = XmlReader.Create(ms))
 			{
-				// The "as" cast returns null, not an exception, if the XML holds some other type.
-				return xs.Deserialize(ms) as MySettings;
+				// CanDeserialize checks the root element, so XML that holds some other type, a derived
+				// class's included, gives null, not an exception.
+				return xs.CanDeserialize(reader) ? xs.Deserialize(reader) as MySettings : null;
 			}
 		}
 	}

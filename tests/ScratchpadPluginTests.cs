@@ -5,6 +5,11 @@ using Xunit;
 
 namespace NativeScratchpadPlugin.Tests
 {
+    public class RoomSettings : MySettings
+    {
+        public string Room { get; set; }
+    }
+
     // WPF does not run under Mono, so these test only what the plugin does without it.
     public class ScratchpadPluginTests
     {
@@ -18,6 +23,8 @@ namespace NativeScratchpadPlugin.Tests
             Assert.Equal("board@example.org", read.FromAddress);
             Assert.Equal("Notes", read.Subject);
             Assert.Equal("localhost", read.Smtp);
+            // A derived class writes its own root element, which FromBytes answers with null.
+            Assert.Null(MySettings.FromBytes(new RoomSettings { Subject = "Notes" }.ToBytes()));
         }
 
         [Fact]

@@ -66,7 +66,6 @@ namespace NativeScratchpadPlugin
             canvas.MouseUp -= Mouse_Up;
             TouchPoint p = e.GetTouchPoint(null);
             int TouchID = e.TouchDevice.Id;
-            string touchDeviceID = TouchID.ToString();
 
             if (TouchPositions.ContainsKey(TouchID) == false)
             {
@@ -95,7 +94,6 @@ namespace NativeScratchpadPlugin
             canvas.MouseDown -= Mouse_Down;
             canvas.MouseMove -= Mouse_Move;
             canvas.MouseUp -= Mouse_Up;
-            TouchPoint p = e.GetTouchPoint(null);
 
             // Every touch point is dropped as soon as any single finger lifts, so other fingers
             // still down begin a new stroke from their next move.

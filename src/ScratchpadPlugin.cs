@@ -67,7 +67,6 @@ namespace NativeScratchpadPlugin
         {
             //Init plugin info
             pluginInfo = new PluginInfo();
-            pluginInfo = new PluginInfo();
             pluginInfo.Company = ScratchpadPluginStrings.Company;
             pluginInfo.Copyright = ScratchpadPluginStrings.Copyright;
             pluginInfo.Description = ScratchpadPluginStrings.Description;

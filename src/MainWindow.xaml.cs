@@ -240,7 +240,7 @@ namespace NativeScratchpadPlugin
             // Picking a colour re-reads the slider so the width set by the eraser (70) is
             // replaced.
             penSize = slider.Value;
-			brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 0, 255));
+			brush = new SolidColorBrush(System.Windows.Media.Colors.Blue);
             resetColors(BlueEllipse);  
         }
 
@@ -252,14 +252,14 @@ namespace NativeScratchpadPlugin
         private void redPen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255,0,0));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.Red);
             resetColors(RedEllipse);  
         }
 
         private void greenPen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 128, 0));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.Green);
             resetColors(GreenEllipse);  
         }
 
@@ -267,7 +267,7 @@ namespace NativeScratchpadPlugin
         {
             // The eraser paints white over the strokes, matching the canvas's White background;
             // the strokes themselves stay in the canvas.
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255, 255, 255));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.White);
             // 70 is wider than the slider's maximum of 60, so only picking a colour or moving the
             // slider brings back a normal pen width.
             penSize = 70;
@@ -283,7 +283,7 @@ namespace NativeScratchpadPlugin
         private void blackPen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-			brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(0, 0, 0));
+			brush = new SolidColorBrush(System.Windows.Media.Colors.Black);
             resetColors(BlackEllipse); 
         }
 //-------------------------Saving/Deleting Image------------------------------
@@ -336,14 +336,14 @@ namespace NativeScratchpadPlugin
         private void orangePen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255,69,0));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.OrangeRed);
             resetColors(OrangeRedEllipse);
         }
 
         private void yellowPen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(255,255,0));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.Yellow);
             resetColors(YellowEllipse);
         }
 
@@ -351,7 +351,7 @@ namespace NativeScratchpadPlugin
         private void purplePen_Click(object sender, RoutedEventArgs e)
         {
             penSize = slider.Value;
-            brush = new SolidColorBrush(System.Windows.Media.Color.FromRgb(128,0,128));
+            brush = new SolidColorBrush(System.Windows.Media.Colors.Purple);
             resetColors(PurpleEllipse);
         }
 

@@ -192,10 +192,10 @@ namespace NativeScratchpadPlugin
             PathFigure pf = new PathFigure();
             pf.Segments = ps;
             pf.StartPoint = new Point(X1, Y1);
-            PathFigureCollection pf1 = new PathFigureCollection();
-            pf1.Add(pf);
+            PathFigureCollection pfc = new PathFigureCollection();
+            pfc.Add(pf);
             PathGeometry pg = new PathGeometry();
-            pg.Figures = pf1;
+            pg.Figures = pfc;
 
             // Each segment becomes its own Path with round caps, so short pieces join without
             // gaps. The brush and width in use at that moment are fixed into the segment.
